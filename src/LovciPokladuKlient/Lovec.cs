@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Shapes;
+
+namespace LovciPokladuKlient
+{
+    /// <summary>
+    /// The hunter's position on the board and its treasure counts. It draws itself as a marker on
+    /// the given canvas.
+    /// </summary>
+    public class Lovec
+    {
+        /// <summary>
+        /// radek and sloupec are zero-based row and column, as sent by the server.
+        /// </summary>
+        public int radek;
+        public int sloupec;
+        public int nesenyPoklad;
+        public int prinesenyPoklad;
+        private Canvas herniPlocha;
+
+        /// <summary>
+        /// Parameters are in row, column order, which differs from the column-first order of the
+        /// server line.
+        /// </summary>
+        public Lovec(int fRadek, int fSloupec, int fNesenyPoklad, int fPrinesenyPoklad, Canvas fHerniPlocha)
+        {
+            this.radek = fRadek;
+            this.sloupec = fSloupec;
+            this.nesenyPoklad = fNesenyPoklad;
+            this.prinesenyPoklad = fPrinesenyPoklad;
+            herniPlocha = fHerniPlocha;
+        }
+
+        public void nakreslitLovce()
+        {
+            double sirkaCtverece = herniPlocha.Width / 10;
+            double vyskaCtverece = herniPlocha.Height / 10;
+            Ellipse elipsa = new Ellipse();
+            elipsa.Width = 20;
+            elipsa.Height = 20;
+            elipsa.Fill = Brushes.DarkGreen;
+            elipsa.Stroke = Brushes.Black;
+            elipsa.StrokeThickness = 0;
+            // This Uid is how odstranitLovce finds the marker among the grid lines and cells.
+            elipsa.Uid = "lovec";
+            // The offset is three quarters of a cell. With 40 px cells and radek 3, top = 120 − 30
+            // = 90, which places the 20 px marker inside the cell row spanning 80–120.
+            Canvas.SetTop(elipsa, this.radek * vyskaCtverece - (vyskaCtverece / 4) * 3);
+            Canvas.SetLeft(elipsa, this.sloupec * sirkaCtverece - (sirkaCtverece / 4) * 3);
+            herniPlocha.Children.Add(elipsa);
+            herniPlocha.Focus();
+        }
+
+        public void odstranitLovce()
+        {
+            List<System.Windows.UIElement> odeberVec = new List<System.Windows.UIElement>();
+            System.Windows.UIElement pomELement;
+            // Matching elements are collected first and removed in a second loop, because removing
+            // from Children while enumerating it throws.
+            foreach (var vec in herniPlocha.Children)
+            {
+                pomELement = (System.Windows.UIElement)vec;
+                if (pomELement.Uid.StartsWith("lovec"))
+                {
+                    odeberVec.Add(pomELement);
+                }
+            }
+
+            foreach (var vec in odeberVec)
+            {
+                pomELement = (System.Windows.UIElement)vec;
+                herniPlocha.Children.Remove(pomELement);
+            }
+            herniPlocha.Focus();
+        }
+    }
+}
