@@ -46,10 +46,10 @@ namespace LovciPokladuKlient
             elipsa.StrokeThickness = 0;
             // This Uid is how odstranitLovce finds the marker among the grid lines and cells.
             elipsa.Uid = "lovec";
-            // The offset is three quarters of a cell. With 40 px cells and radek 3, top = 120 − 30
-            // = 90, which places the 20 px marker inside the cell row spanning 80–120.
-            Canvas.SetTop(elipsa, this.radek * vyskaCtverece - (vyskaCtverece / 4) * 3);
-            Canvas.SetLeft(elipsa, this.sloupec * sirkaCtverece - (sirkaCtverece / 4) * 3);
+            // The marker is centred in its cell. With 40 px cells and radek 3, top = 120 + 10
+            // = 130, which places the 20 px marker inside the cell row spanning 120–160.
+            Canvas.SetTop(elipsa, this.radek * vyskaCtverece + (vyskaCtverece - elipsa.Height) / 2);
+            Canvas.SetLeft(elipsa, this.sloupec * sirkaCtverece + (sirkaCtverece - elipsa.Width) / 2);
             herniPlocha.Children.Add(elipsa);
             herniPlocha.Focus();
         }
