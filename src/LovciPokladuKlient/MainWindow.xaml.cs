@@ -47,11 +47,11 @@ namespace LovciPokladuKlient
             if (idHry == 0)
             {
                 //vytvoření zápisu na požadovaný server a port pro spuštění nové hry
-                WebClient klient = new WebClient();
+                using WebClient klient = new WebClient();
                 // Reply layout: game id, starting move count, ten board rows, then one hunter
                 // line. The move reply in posunoutLovce is read with the same layout.
-                Stream stream = klient.OpenRead("http://" + server + ":" + port + "/start");
-                StreamReader reader = new System.IO.StreamReader(stream);
+                using Stream stream = klient.OpenRead("http://" + server + ":" + port + "/start");
+                using StreamReader reader = new System.IO.StreamReader(stream);
                 //načtení ID ze serveru do deklarované proměnné a následné uložení do labelu GUI 
                 idHry = int.Parse(reader.ReadLine());
                 puvodniTahy = int.Parse(reader.ReadLine());
@@ -242,11 +242,11 @@ namespace LovciPokladuKlient
             lovec.nakreslitLovce();
             canvas_herniPlocha.InvalidateVisual();
             canvas_herniPlocha.Focus();
-            WebClient klient = new WebClient();
+            using WebClient klient = new WebClient();
             // Server and port are read from the text boxes on every move. This is why they are
             // made unfocusable once a game has started.
-            Stream stream = klient.OpenRead("http://" + textBox_server.Text + ":" + textBox_port.Text + "/tah?id=" + idHry + "&pohyb=" + url);
-            StreamReader reader = new System.IO.StreamReader(stream);
+            using Stream stream = klient.OpenRead("http://" + textBox_server.Text + ":" + textBox_port.Text + "/tah?id=" + idHry + "&pohyb=" + url);
+            using StreamReader reader = new System.IO.StreamReader(stream);
             // With more than one move left, the reply is expected to be a full state. With one
             // move or none left, it is expected to be a single status line.
             if (zbyvajiciTahy > 1)
