@@ -57,22 +57,19 @@ namespace LovciPokladuKlient
         public void odstranitLovce()
         {
             List<System.Windows.UIElement> odeberVec = new List<System.Windows.UIElement>();
-            System.Windows.UIElement pomELement;
             // Matching elements are collected first and removed in a second loop, because removing
             // from Children while enumerating it throws.
-            foreach (var vec in herniPlocha.Children)
+            foreach (System.Windows.UIElement vec in herniPlocha.Children)
             {
-                pomELement = (System.Windows.UIElement)vec;
-                if (pomELement.Uid.StartsWith("lovec"))
+                if (vec.Uid.StartsWith("lovec"))
                 {
-                    odeberVec.Add(pomELement);
+                    odeberVec.Add(vec);
                 }
             }
 
             foreach (var vec in odeberVec)
             {
-                pomELement = (System.Windows.UIElement)vec;
-                herniPlocha.Children.Remove(pomELement);
+                herniPlocha.Children.Remove(vec);
             }
             herniPlocha.Focus();
         }

@@ -29,7 +29,7 @@ namespace LovciPokladuKlient
             idHry = 0;
             zbyvajiciTahy = 0;
             nakreslitMrizku();
-            policka = new System.Collections.Generic.Dictionary<KeyValuePair<int, int>, string>();
+            policka = new Dictionary<KeyValuePair<int, int>, string>();
             canvas_herniPlocha.Focus();
         }
 
@@ -51,7 +51,7 @@ namespace LovciPokladuKlient
                 // Reply layout: game id, starting move count, ten board rows, then one hunter
                 // line. The move reply in posunoutLovce is read with the same layout.
                 using Stream stream = klient.OpenRead("http://" + server + ":" + port + "/start");
-                using StreamReader reader = new System.IO.StreamReader(stream);
+                using StreamReader reader = new StreamReader(stream);
                 //načtení ID ze serveru do deklarované proměnné a následné uložení do labelu GUI 
                 idHry = int.Parse(reader.ReadLine());
                 puvodniTahy = int.Parse(reader.ReadLine());
@@ -151,7 +151,7 @@ namespace LovciPokladuKlient
 
                     //přidání hodnoty políčka do pole
                     TextBlock blok = new TextBlock();
-                    blok.Text = policko.Value.ToString();
+                    blok.Text = policko.Value;
                     blok.Foreground = Brushes.Black;
                     Canvas.SetTop(blok, policko.Key.Key * vyskaCtverece);
                     Canvas.SetLeft(blok, policko.Key.Value * sirkaCtverece);
@@ -246,7 +246,7 @@ namespace LovciPokladuKlient
             // Server and port are read from the text boxes on every move. This is why they are
             // made unfocusable once a game has started.
             using Stream stream = klient.OpenRead("http://" + textBox_server.Text + ":" + textBox_port.Text + "/tah?id=" + idHry + "&pohyb=" + url);
-            using StreamReader reader = new System.IO.StreamReader(stream);
+            using StreamReader reader = new StreamReader(stream);
             // With more than one move left, the reply is expected to be a full state. With one
             // move or none left, it is expected to be a single status line.
             if (zbyvajiciTahy > 1)
