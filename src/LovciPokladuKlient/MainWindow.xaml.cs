@@ -212,7 +212,7 @@ namespace LovciPokladuKlient
         public void posunoutLovce(int smer)
         {
             if (lovec == null) return;
-            string url = "";
+            string pohyb = "";
             // The old ellipse is removed by its Uid before the new one is drawn, so only one
             // hunter is shown.
             lovec.odstranitLovce();
@@ -220,19 +220,19 @@ namespace LovciPokladuKlient
             {
                 case 1:
                     lovec.sloupec--;
-                    url = "L";
+                    pohyb = "L";
                     break;
                 case 2:
                     lovec.sloupec++;
-                    url = "P";
+                    pohyb = "P";
                     break;
                 case 3:
                     lovec.radek++;
-                    url = "D";
+                    pohyb = "D";
                     break;
                 case 4:
                     lovec.radek--;
-                    url = "N";
+                    pohyb = "N";
                     break;
                 default:
                     break;
@@ -245,7 +245,7 @@ namespace LovciPokladuKlient
             using WebClient klient = new WebClient();
             // Server and port are read from the text boxes on every move. This is why they are
             // made unfocusable once a game has started.
-            using Stream stream = klient.OpenRead("http://" + textBox_server.Text + ":" + textBox_port.Text + "/tah?id=" + idHry + "&pohyb=" + url);
+            using Stream stream = klient.OpenRead("http://" + textBox_server.Text + ":" + textBox_port.Text + "/tah?id=" + idHry + "&pohyb=" + pohyb);
             using StreamReader reader = new StreamReader(stream);
             // With more than one move left, the reply is expected to be a full state. With one
             // move or none left, it is expected to be a single status line.
